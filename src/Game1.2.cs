@@ -6,10 +6,10 @@ using Microsoft.Xna.Framework.Input;
 using Microsoft.Devices.Sensors;
 
 
-namespace BalanceGame
+namespace BalanceGame.Earlier
 {
     /// <summary>
-    /// This is the main type for your game.
+    /// An earlier repeat of the main type (no score, sound or timer); the game starts BalanceGame.Game1.
     /// </summary>
     public class Game1 : Microsoft.Xna.Framework.Game
     {
