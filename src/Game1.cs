@@ -119,15 +119,13 @@ namespace BalanceGame
 		protected override void Update(GameTime gameTime)
 		{
 			// Allows the game to exit
-			GamePadState gamePadState = GamePad.GetState(PlayerIndex.One);
-			GamePadButtons gamePadButtons = gamePadState.Buttons;
-			if (gamePadButtons.Back == ButtonState.Pressed) this.Exit();
+			if (GamePad.GetState(PlayerIndex.One).Buttons.Back == ButtonState.Pressed) this.Exit();
 			MoveBall();
 			CheckForCollision();
 			// StartGameTime is never assigned, so it stays zero and the one-minute countdown runs
 			// from game start; the result goes negative once a minute has passed.
 			CurrentGameTime = new TimeSpan(0, 1, 0) - (gameTime.TotalGameTime - StartGameTime);
-			if (CurrentGameTime.CompareTo(new TimeSpan(0, 0, 0)) < 0) GameOverFlag = true;
+			if (CurrentGameTime.CompareTo(TimeSpan.Zero) < 0) GameOverFlag = true;
 			base.Update(gameTime);
 		}
 		void MoveBall()
@@ -181,15 +179,13 @@ namespace BalanceGame
 			GraphicsDevice.Clear(Color.CornflowerBlue);
 
 			spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend);
-			String str;
 			// Only bugs with a non-negative Y are drawn, which hides the ones already caught.
 			if(BugPosition[0].Y>=0)spriteBatch.Draw(BugRedTexture,BugPosition[0],Color.White);
 			if(BugPosition[1].Y>=0)spriteBatch.Draw(BugBlueTexture,BugPosition[1],Color.White);
 			spriteBatch.Draw(BallTexture,BallPosition,Color.White);
 			if (!GameOverFlag)
 			{
-				str = String.Format("Score:{0}  Time:{1:0.0}", Score, CurrentGameTime.TotalSeconds);
-				spriteBatch.DrawString(SFont, str, new Vector2(0, 0), Color.Brown);
+				spriteBatch.DrawString(SFont, String.Format("Score:{0}  Time:{1:0.0}", Score, CurrentGameTime.TotalSeconds), Vector2.Zero, Color.Brown);
 			}
 			else
 			{

@@ -60,7 +60,7 @@ namespace BalanceGame.Earlier
 
             // 333333 ticks of 100 ns is about 33.3 ms, so Update runs about 30 times per second;
             // the per-frame ball step in MoveBall is tuned to this rate.
-            TargetElapsedTime = System.TimeSpan.FromTicks(333333);
+            TargetElapsedTime = TimeSpan.FromTicks(333333);
             InactiveSleepTime = TimeSpan.FromSeconds(1);
         }
 
